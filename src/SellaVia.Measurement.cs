@@ -44,7 +44,7 @@ namespace SellaVia.Measurement
 		/// the requested unit. The currency decimal separator is used, not the number decimal
 		/// separator.
 		/// </summary>
-		private static string ComparePattern = string.Format("^\\-?\\d+{0}?\\d*$", Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator);
+		private static string ComparePattern = string.Format("^\\-?\\d+{0}?\\d*$", Regex.Escape(Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator));
 		private static Regex reg = new Regex(ComparePattern);
 
 
@@ -167,7 +167,7 @@ namespace SellaVia.Measurement
 
 		public static readonly MeasurementUnit<PointMoment> kNm = new MeasurementUnit<PointMoment>("kNm", "KilonewtonMeter", 1E-06d);
 
-		public static readonly MeasurementUnit<PointMoment> MNcm = new MeasurementUnit<PointMoment>("MNcm", "MeganewtonZentimeter", 1E-05d);
+		public static readonly MeasurementUnit<PointMoment> MNcm = new MeasurementUnit<PointMoment>("MNcm", "MeganewtonZentimeter", 1E-07d);
 
 		public static readonly MeasurementUnit<PointMoment> MNm = new MeasurementUnit<PointMoment>("MNm", "MeganewtonMeter", 1E-09d);
 
@@ -307,10 +307,10 @@ namespace SellaVia.Measurement
 								match = Regex.Match(footin, matchPattern);
 								if (match.Success)
 								{
-									// RemainingText records which input was consumed. Replace
-									// removes every occurrence of the matched text, not only this
-									// one.
-									RemainingText = RemainingText.Replace(match.Value, "");
+									// RemainingText records which input was consumed. Only the
+									// first occurrence of the matched text is removed, as the
+									// matches are read left to right.
+									RemainingText = new Regex(Regex.Escape(match.Value)).Replace(RemainingText, "", 1);
 									footin = footin.Replace(match.Value, "");
 									string bruch2 = match.Value.Replace("(", "").Replace(")", "").Trim();
 									string[] zaehlNenn2 = bruch2.Split('/');
@@ -324,7 +324,7 @@ namespace SellaVia.Measurement
 								match = Regex.Match(footin, matchPattern);
 								if (match.Success)
 								{
-									RemainingText = RemainingText.Replace(match.Value, "");
+									RemainingText = new Regex(Regex.Escape(match.Value)).Replace(RemainingText, "", 1);
 									value += Conversions.ToDouble(match.Value);
 								}
 								// Example: 5' 6'' gives 5 × 30.48 + 6 × 2.54 = 167.64 cm.

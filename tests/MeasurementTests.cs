@@ -29,6 +29,13 @@ namespace SellaVia.Measurement.Tests
 		}
 
 		[Fact]
+		public void PointMomentMeganewtonCentimetreIsTenMillionNewtonMillimetres()
+		{
+			Assert.Equal(1.0E+07, PointMoment.Parse("1 MNcm")[PointMoment.Nmm], 6);
+			Assert.Equal(0.1, PointMoment.Parse("1 kNm")[PointMoment.MNcm], 12);
+		}
+
+		[Fact]
 		public void ParseReadsSymbolWithBlank()
 		{
 			Assert.Equal(12.0, PointMoment.Parse("12 lbf ft")[PointMoment.lbfft], 9);
@@ -51,6 +58,8 @@ namespace SellaVia.Measurement.Tests
 		[Theory]
 		[InlineData("5' 6''", 167.64)]
 		[InlineData("5 1/2''", 13.97)]
+		[InlineData("1' 10''", 55.88)]
+		[InlineData("1' 1 1/2''", 34.29)]
 		[InlineData("2.5 m", 250.0)]
 		public void LinearParseReadsFeetAndInches(string text, double centimetres)
 		{
@@ -110,6 +119,7 @@ namespace SellaVia.Measurement.Tests
 		[Theory]
 		[InlineData("12.5", 12.5)]
 		[InlineData("2 m", 200.0)]
+		[InlineData("5m", 500.0)]
 		public void ConverterReturnsValueInRequestedUnit(string text, double centimetres)
 		{
 			Assert.Equal(centimetres, MeasurementConverter.Parse(text, Linear.cm), 9);

@@ -255,7 +255,7 @@ namespace SellaVia.Measurement
 
 		public static readonly MeasurementUnit<Linear> Yard = new MeasurementUnit<Linear>("yard", "Yard", 1.0936132983377078d);
 
-		public static readonly MeasurementUnit<Linear> Mile = new MeasurementUnit<Linear>("mi", "Landmeile", 0.00062150403977625845d);
+		public static readonly MeasurementUnit<Linear> Mile = new MeasurementUnit<Linear>("mi", "Landmeile", 0.00062137119223733397d);
 
 		public static readonly MeasurementUnit<Linear> NauticalMile = new MeasurementUnit<Linear>("nm", "Nautische Meile", 0.00053992764969494091d);
 
@@ -274,13 +274,14 @@ namespace SellaVia.Measurement
 					try
 					{
 						string RemainingText = text;
-						// The trailing space lets the pattern '[^'] match a foot mark at the very
-						// end of the text. Without it, "5'" would yield no match.
+						// The trailing space lets the look-ahead '(?=[^']) match a foot mark at the
+						// very end of the text. Without it, "5'" would yield no match.
 						text += " ";
 						// The four alternatives are a decimal foot value, a fractional foot value,
 						// a decimal inch value and a fractional inch value. A fraction may carry a
-						// whole-number prefix and brackets, e.g. 5 (1/2)''.
-						string Pattern = "(\\d+[,|\\.]?\\d*'[^'])|(\\d*\\s*\\(*\\d+\\/\\d+\\)*'[^'])|(\\d+[,|\\.]?\\d*'')|(\\d*\\s*\\(*\\d+\\/\\d+\\)*'')";
+						// whole-number prefix and brackets, e.g. 5 (1/2)''. The look-ahead leaves
+						// the character after a foot mark to the next match, so 5'6'' reads too.
+						string Pattern = "(\\d+[,|\\.]?\\d*'(?=[^']))|(\\d*\\s*\\(*\\d+\\/\\d+\\)*'(?=[^']))|(\\d+[,|\\.]?\\d*'')|(\\d*\\s*\\(*\\d+\\/\\d+\\)*'')";
 						Regex Footins = new Regex(Pattern);
 						double result = 0d;
 						IEnumerator enumerator = null;

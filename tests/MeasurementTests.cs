@@ -57,6 +57,7 @@ namespace SellaVia.Measurement.Tests
 
 		[Theory]
 		[InlineData("5' 6''", 167.64)]
+		[InlineData("5'6''", 167.64)]
 		[InlineData("5 1/2''", 13.97)]
 		[InlineData("1' 10''", 55.88)]
 		[InlineData("1' 1 1/2''", 34.29)]

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
-using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 
@@ -60,48 +59,44 @@ namespace SellaVia.Measurement
 			{
 				return Conversions.ToDouble(value);
 			}
-			Type authorType = unit.GetType().GetGenericArguments()[0];
-			object distributedLoad = RuntimeHelpers.GetObjectValue(Activator.CreateInstance(authorType));
+			Type measurementType = unit.GetType().GetGenericArguments()[0];
+			object measurement = Activator.CreateInstance(measurementType);
 			// FlattenHierarchy lets an inherited static Parse from the generic base be found when
 			// the type declares none of its own.
-			MethodInfo method = distributedLoad.GetType().GetMethod("Parse", BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.Static | BindingFlags.InvokeMethod);
+			MethodInfo method = measurement.GetType().GetMethod("Parse", BindingFlags.FlattenHierarchy | BindingFlags.Public | BindingFlags.Static | BindingFlags.InvokeMethod);
 			string[] parameters = new string[]{ value };
-			object loadVal = null;
+			object parsed = null;
 			try
 			{
-				loadVal = RuntimeHelpers.GetObjectValue(method.Invoke(RuntimeHelpers.GetObjectValue(distributedLoad), parameters));
+				parsed = method.Invoke(measurement, parameters);
 			}
 			catch(Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception innerException = ex;
-                                // Any parse failure, including an exception thrown inside Parse
-                                // through Invoke, is rethrown with the original as inner
-                                // exception.
-                                throw new ApplicationException("Conversion of the strings " + value + " in the type " + unit.Symbol + " is not possible.", innerException);
+				// Any parse failure, including an exception thrown inside Parse through Invoke, is
+				// rethrown with the original as inner exception.
+				throw new ApplicationException("Conversion of the strings " + value + " in the type " + unit.Symbol + " is not possible.", ex);
 			}
 			// The value is read through a getter whose name contains get_Value. Its parameter type
 			// must equal the unit's exact runtime type, so a subclass of the unit type would not
 			// match.
-			MethodInfo[] methods = loadVal.GetType().GetMethods();
-			MethodInfo[] array = methods;
-			for (int i = 0; i < array.Length; i = checked(i + 1))
+			MethodInfo[] methods = parsed.GetType().GetMethods();
+			for (int i = 0; i < methods.Length; i++)
 			{
-				MethodInfo m = array[i];
+				MethodInfo m = methods[i];
 				if (m.Name.Contains("get_Value"))
 				{
-					ParameterInfo[] parameters3 = m.GetParameters();
-					ParameterInfo[] array2 = parameters3;
+					ParameterInfo[] getterParameters = m.GetParameters();
 					int j = 0;
-					while (j < array2.Length)
+					while (j < getterParameters.Length)
 					{
-						ParameterInfo p = array2[j];
-						if ((object)unit.GetType() == p.ParameterType)
+						ParameterInfo p = getterParameters[j];
+						if (unit.GetType() == p.ParameterType)
 						{
-							object[] parameters2 = new object[]{ unit };
-							return Conversions.ToDouble(m.Invoke(RuntimeHelpers.GetObjectValue(loadVal), parameters2));
+							object[] getterArguments = new object[]{ unit };
+							return Conversions.ToDouble(m.Invoke(parsed, getterArguments));
 						}
-						checked { j++; }
+						j++;
 					}
 				}
 			}
@@ -124,7 +119,6 @@ namespace SellaVia.Measurement
 			catch(Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
 				result = 0.0;
 				flag = false;
 				ProjectData.ClearProjectError();

@@ -347,10 +347,9 @@ namespace SellaVia.Measurement
 						}
 						throw new ApplicationException(string.Format("The expression <{0}> could not be fully evaluated.", text.Trim()));
 					}
-					catch (Exception exception1)
+					catch (Exception ex)
 					{
-						ProjectData.SetProjectError(exception1);
-						Exception ex = exception1;
+						ProjectData.SetProjectError(ex);
 						// Every failure, including the incomplete-evaluation case above, reaches
 						// the caller as this wrapping ApplicationException.
 						throw new ApplicationException(string.Format("Conversion of the strings <{0}> is not possible.", text.Trim()), ex);
@@ -374,7 +373,6 @@ namespace SellaVia.Measurement
 			catch(Exception ex)
 			{
 				ProjectData.SetProjectError(ex);
-				Exception ex2 = ex;
 				result = null;
 				flag = false;
 				ProjectData.ClearProjectError();
